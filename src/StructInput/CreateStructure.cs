@@ -1,5 +1,4 @@
 using Autodesk.AdvanceSteel.CADAccess;
-using Autodesk.AdvanceSteel.Connection;
 using Autodesk.AdvanceSteel.DocumentManagement;
 using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modelling;
@@ -11,7 +10,6 @@ using System.IO;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.EditorInput;
 using CommandFlags = Autodesk.AdvanceSteel.Runtime.CommandFlags;
-using CommandMethod = Autodesk.AdvanceSteel.Runtime.CommandMethodAttribute;
 using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 using AcEd = Autodesk.AutoCAD.EditorInput;
