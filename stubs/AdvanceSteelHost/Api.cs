@@ -52,18 +52,7 @@ namespace Autodesk.AdvanceSteel.Geometry
 
     public class Vector3d
     {
-        public static readonly Vector3d kZAxis = new Vector3d(0, 0, 1);
-
-        public double x;
-        public double y;
-        public double z;
-
-        private Vector3d(double x, double y, double z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
+        public static readonly Vector3d kZAxis = new Vector3d();
     }
 }
 
@@ -77,7 +66,6 @@ namespace Autodesk.AdvanceSteel.Modelling
         public string ProfileName { get; }
         public Point3d Start { get; }
         public Point3d End { get; }
-        public Vector3d Orientation { get; }
         public string Material { get; set; }
         public double Angle { get; set; }
 
@@ -86,7 +74,6 @@ namespace Autodesk.AdvanceSteel.Modelling
             ProfileName = profileName;
             Start = start;
             End = end;
-            Orientation = orientation;
         }
 
         public void WriteToDb()
