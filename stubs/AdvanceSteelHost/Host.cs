@@ -21,13 +21,14 @@ namespace AdvanceSteelHost
             string command;
             while ((command = Console.ReadLine()) != null)
             {
-                if (string.IsNullOrWhiteSpace(command)) { continue; }
+                command = command.Trim();
+                if (command.Length == 0) { continue; }
                 MethodInfo method = types.SelectMany(t => t.GetMethods())
                     .FirstOrDefault(m => m.GetCustomAttributes<CommandMethodAttribute>()
-                        .Any(c => string.Equals(c.GlobalName, command.Trim(), StringComparison.OrdinalIgnoreCase)));
+                        .Any(c => string.Equals(c.GlobalName, command, StringComparison.OrdinalIgnoreCase)));
                 if (method == null)
                 {
-                    Console.WriteLine("Unknown command \"{0}\".", command.Trim());
+                    Console.WriteLine("Unknown command \"{0}\".", command);
                     continue;
                 }
                 method.Invoke(Activator.CreateInstance(method.DeclaringType), null);
