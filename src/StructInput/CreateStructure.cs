@@ -6,6 +6,7 @@ using Autodesk.AdvanceSteel.Runtime;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.EditorInput;
@@ -101,13 +102,14 @@ namespace AsCreateStructure
                     lBeam.WriteToDb();
 
                 }
+
+                lTransaction.Commit();
             }
             catch (System.Exception e)
             {
-                Debug.Assert(false, e.Message);
+                lTransaction.Abort();
+                Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(e.Message);
             }
-
-            lTransaction.Commit();
 
             DocumentManager.UnlockCurrentDocument();
         }
@@ -202,10 +204,10 @@ namespace AsCreateStructure
                             insertion_point = split[1].ToEnum<INSERTION_POINT>();
                             break;
                         case STEELSECPARAMS.Y_OFFSET:
-                            y_offs = double.Parse(split[1]);
+                            y_offs = double.Parse(split[1], CultureInfo.InvariantCulture);
                             break;
                         case STEELSECPARAMS.Z_OFFSET:
-                            z_offs = double.Parse(split[1]);
+                            z_offs = double.Parse(split[1], CultureInfo.InvariantCulture);
                             break;
                     }
 
@@ -239,7 +241,7 @@ namespace AsCreateStructure
                     if (string.IsNullOrEmpty(t)) { continue; }
                     string[] split = t.Split();
 
-                    Point3d lPoint = new Point3d(double.Parse(split[0]), double.Parse(split[1]), double.Parse(split[2]));
+                    Point3d lPoint = new Point3d(double.Parse(split[0], CultureInfo.InvariantCulture), double.Parse(split[1], CultureInfo.InvariantCulture), double.Parse(split[2], CultureInfo.InvariantCulture));
                     points.Add(lPoint);
                 }
                 return true;
@@ -348,7 +350,7 @@ namespace AsCreateStructure
                             break;
 
                         case ADDTOLINESPARAMS.SET_THETA:
-                            double newTheta = double.Parse(split[1]);
+                            double newTheta = double.Parse(split[1], CultureInfo.InvariantCulture);
                             if (bAllIndexes)
                             {
                                 foreach (BeamProperties b in beamprops) b.setTheta(newTheta);

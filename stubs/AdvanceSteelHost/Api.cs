@@ -85,10 +85,21 @@ namespace Autodesk.AdvanceSteel.Modelling
 
 namespace Autodesk.AdvanceSteel.CADAccess
 {
+    using Autodesk.AutoCAD.ApplicationServices.Core;
+
     public class Transaction
     {
+        // Beams written before the transaction started; Abort takes back the ones written since.
+        private readonly int beamsBefore = Application.DocumentManager.MdiActiveDocument.Beams.Count;
+
         public void Commit()
         {
+        }
+
+        public void Abort()
+        {
+            var beams = Application.DocumentManager.MdiActiveDocument.Beams;
+            beams.RemoveRange(beamsBefore, beams.Count - beamsBefore);
         }
     }
 

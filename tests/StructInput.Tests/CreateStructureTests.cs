@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using AsCreateStructure;
@@ -106,6 +107,34 @@ namespace StructInput.Tests
             RunCommand(answer);
 
             Assert.Empty(Beams);
+        }
+
+        [Fact]
+        public void ALineWithoutASectionIsReportedInTheEditorAndNoBeamIsCreated()
+        {
+            string output = RunOnFile(Frame + "#ADDTOLINES#\nSELECT_LINES 0 1;\nSET_PROPERTY 0;\n");
+
+            Assert.Contains("Object reference not set", output);
+            Assert.Empty(Beams);
+        }
+
+        [Fact]
+        public void DecimalPointsAreReadTheSameUnderACommaDecimalCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                RunOnFile(Sections + "#POINTS#\n0 0 0;\n2.5 0 3000.5;\n#LINES#\n0 1;\n#ADDTOLINES#\nSELECT_LINES ALL;\nSET_PROPERTY 0;\nSET_THETA 22.5;\n");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            Assert.Equal(2.5, Beams.Single().End.x);
+            Assert.Equal(3000.5, Beams.Single().End.z);
+            Assert.Equal(22.5, Beams.Single().Angle);
         }
 
         [Fact]
