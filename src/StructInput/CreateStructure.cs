@@ -5,7 +5,6 @@ using Autodesk.AdvanceSteel.Modelling;
 using Autodesk.AdvanceSteel.Runtime;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
