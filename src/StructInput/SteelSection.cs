@@ -46,10 +46,10 @@ namespace AsCreateStructure
         string material = "";
         string label = "";
 
-        public SteelSection(STEELSECTYPE type, string secIndex, string material, INSERTION_POINT insertionPoint, double y_offset, double z_offset, string label)
+        public SteelSection(STEELSECTYPE type, string secID, string material, INSERTION_POINT insertionPoint, double y_offset, double z_offset, string label)
         {
             this.type = type;
-            this.secID = secIndex;
+            this.secID = secID;
             this.material = material;
 
             this.insertionPoint = insertionPoint;
