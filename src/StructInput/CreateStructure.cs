@@ -263,8 +263,8 @@ namespace AsCreateStructure
                 {
                     string t = s.Trim();
                     if (string.IsNullOrEmpty(t)) { continue; }
-                    string[] split1 = t.Split(',');
-                    string[] indices = split1[0].Split();
+                    string[] split = t.Split(',');
+                    string[] indices = split[0].Split();
                     Point3d start = points[int.Parse(indices[0])];
                     Point3d end = points[int.Parse(indices[1])];
                     BeamProperties lBP = new BeamProperties(start, end);
