@@ -77,10 +77,7 @@ namespace AsCreateStructure
 
         public string getProfileName()
         {
-            string testDataBase = "IPE  DIN18800-1";
-            string testRecord = "IPE80";
-
-            string profileName = getPName( testDataBase,  testRecord);
+            string profileName = getPName("IPE  DIN18800-1", "IPE80");
 
 
             switch (type)
