@@ -12,8 +12,6 @@ using Autodesk.AutoCAD.EditorInput;
 using CommandFlags = Autodesk.AdvanceSteel.Runtime.CommandFlags;
 using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
-using AcEd = Autodesk.AutoCAD.EditorInput;
-
 
 namespace AsCreateStructure
 {
